@@ -1,0 +1,176 @@
+using UnityEngine;
+
+public class level_selection : MonoBehaviour {
+	
+	public Transform level_button_prefab;
+	
+	private Transform _levels;
+	private Transform _stages;
+	private input		input_class;
+    
+	private Transform[]	lv_btn;	
+	private Transform[]	st_btn;	
+	
+	private bool			inout;
+		
+	private void levels_in()
+	{
+		for(int j=0;j<3;j++)
+		for(int i=0;i<4;i++)
+		{
+			int _id = i+(j)*4;
+			
+			level_frame lf = lv_btn[i+j*4].gameObject.GetComponent("level_frame") as level_frame;
+			
+			int corner = 3;
+			
+			float moa = 0;
+			float dod = 0;
+			
+			switch(corner)
+			{
+			case 0:
+				dod = (i+j*4)*0.125f/2;
+				moa = ((i+j*4)%4)*1.57f;
+				break;
+			case 1:
+			case 2:
+			case 3:
+				dod = (i+j*4)*0.125f/2;
+				moa = corner*1.57f;
+				break;
+			}
+
+			
+			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, moa,lv_btn[i+j*4].transform.localPosition);
+			lf.set_in(dod);
+		}
+	}
+	
+	private void levels_out()
+	{
+		for(int j=0;j<3;j++)
+		for(int i=0;i<4;i++)
+		{
+			int _id = i+(j)*4;
+			
+			level_frame lf = lv_btn[i+j*4].gameObject.GetComponent("level_frame") as level_frame;
+			
+			int corner = 3;
+			
+			float moa = 0;
+			float dod = 0;
+			
+			switch(corner)
+			{
+			case 0:
+				dod = (i+j*4)*0.125f/2;
+				moa = ((i+j*4)%4)*1.57f;
+				break;
+			case 1:
+			case 2:
+			case 3:
+				dod = (i+j*4)*0.125f/2;
+				moa = corner*1.57f;
+				break;
+			}
+
+			
+			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, moa,lv_btn[i+j*4].transform.localPosition);
+			lf.set_out(dod);
+		}
+	}
+	
+	void Start ()
+	{
+		bool v=true;
+		input_class	= gameObject.GetComponent("input") as input;
+
+		_levels		= transform.FindChild("_levels") as Transform;
+		_stages		= transform.FindChild("_stages") as Transform;
+
+		lv_btn = new Transform[12];
+	
+		for(int j=0;j<3;j++)
+		for(int i=0;i<4;i++)
+		{
+			Quaternion qr = Quaternion.Euler(0,0,0f);
+			
+			lv_btn[i+j*4] = GameObject.Instantiate(level_button_prefab, 
+				new Vector3(-4+i*2.5f, 3-2.5f*j, 20), qr) as Transform;
+			
+			lv_btn[i+j*4].transform.parent = _levels.transform;
+		
+			int _id = i+(j)*4;
+			
+			level_frame lf = lv_btn[i+j*4].gameObject.GetComponent("level_frame") as level_frame;
+			
+			int corner = 3;
+			
+			float moa = 0;
+			float dod = 0;
+			
+			switch(corner)
+			{
+			case 0:
+				dod = (i+j*4)*0.125f/2;
+				moa = ((i+j*4)%4)*1.57f;
+				break;
+			case 1:
+			case 2:
+			case 3:
+				dod = (i+j*4)*0.125f/2;
+				moa = corner*1.57f;
+				break;
+			}
+
+			
+			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, moa,lv_btn[i+j*4].transform.localPosition);
+			lf.set_in(dod);
+			
+		}
+		
+		_levels.localRotation = Quaternion.Euler(0,0,-5);
+
+		st_btn = new Transform[10];
+	
+		for(int j=0;j<2;j++)
+		for(int i=0;i<5;i++)
+		{
+			Quaternion qr = Quaternion.Euler(0,0,0f);
+			
+			st_btn[i+j*5] = GameObject.Instantiate(level_button_prefab, 
+				new Vector3(-5+i*2.5f, 1.5f-2.5f*j, 20), qr) as Transform;
+			
+			level_frame lf = st_btn[i+j*5].gameObject.GetComponent("level_frame") as level_frame;
+		
+			st_btn[i+j*5].transform.parent = _stages.transform;
+			
+			int _id = i+(j)*5;
+			
+			lf.set(i+j*5,_id%4,false,i+j*5+1,
+				0,st_btn[i+j*5].transform.localPosition);
+			
+		}
+		
+		_stages.localRotation = Quaternion.Euler(0,0,5);
+
+		if(input_class.get_click(0))
+		{
+			inout^=v;
+			if(inout)
+			{
+				levels_out();
+			}
+			else
+			{
+				levels_in();
+			}
+		}
+	}
+
+	// Update is called once per frame
+	void Update () 
+	{
+	}
+}
