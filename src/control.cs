@@ -32,6 +32,7 @@ public class control : MonoBehaviour {
 	private Transform level_map;
 	private napsmap map;
 	private bool pressed;
+	public bool get_alive(){return alive;}
 	// Returns the position of the object
 	public Vector3 get_pos()
 	{
