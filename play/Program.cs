@@ -36,7 +36,7 @@ public static class play
 		if(star) obj("star", r.transform, 0, 0, 1, 1).AddComponent<stage_star>();
 	}
 
-	static void build()
+	public static void build()
 	{
 		GameObject cam = new GameObject("camera");
 		cam.transform.position = new Vector3(0, 0, -10);
