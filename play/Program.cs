@@ -11,7 +11,10 @@ public static class play
 {
 	const float dt = 1f/60f;
 
-	static GameObject obj(string name, Transform parent, float x, float y, float sx, float sy)
+	/// <summary>
+	/// A GameObject with a MeshRenderer, placed at (x, y) under parent with scale (sx, sy).
+	/// </summary>
+	public static GameObject obj(string name, Transform parent, float x, float y, float sx, float sy)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;

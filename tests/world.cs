@@ -29,12 +29,7 @@ public abstract class world : System.IDisposable
 	/// </summary>
 	protected static GameObject obj(string name, Transform parent = null, float x = 0, float y = 0, float sx = 1, float sy = 1)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = new Vector3(x, y, 0);
-		go.transform.localScale = new Vector3(sx, sy, 1);
-		go.AddComponent<MeshRenderer>();
-		return go;
+		return play.obj(name, parent, x, y, sx, sy);
 	}
 
 	protected static void frames(int n)
