@@ -54,12 +54,12 @@ public class rope : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Forces are accumulated once per frame and then integrated once, since the loop below
-		// runs a single step for any positive deltaTime.
-		rope_solve ();
-        for (float t = Time.deltaTime; t > 0; t -= Time.deltaTime)
+		// The frame is integrated in steps of 0.002 s, forces solved afresh each step; longer
+		// steps make the stiff springs diverge.
+        for (float t = Time.deltaTime; t > 0; t -= 0.002f)
         {
-            rope_simulate(0.01f);
+            rope_solve ();
+            rope_simulate(0.002f);
         }
 		
 		for(int i=0;i<len;++i){
@@ -93,6 +93,7 @@ public class rope : MonoBehaviour {
 	}
 	
 	void rope_solve(){
+		for (int i = 0; i < numOfMasses; ++i) masses[i].init();
 		for (int i = 0; i < numOfMasses-1; ++i){
 			Vector3 ds = masses[springs[i].mass1].pos - masses[springs[i].mass2].pos;
 			float distance = ds.magnitude;
