@@ -304,7 +304,7 @@ public class stage_tests : world
 		Assert.NotNull(GameObject.Find("ptc_stars(Clone)"));
 	}
 
-	/// <summary>A mirror sends the plane to its target teleport without bouncing back, and not again until the plane has left it.</summary>
+	/// <summary>A mirror sends the plane to its target teleport, whose tile sheets the map takes, without bouncing back, and not again until the plane has left it.</summary>
 	[Fact]
 	public void teleport_moves_once_until_rearmed()
 	{
@@ -315,9 +315,13 @@ public class stage_tests : world
 		obj("mirror", b.transform);
 		a.teleport_to = b.transform;
 		b.teleport_to = a.transform;
+		Texture sheet = Resources.Load("tiles/c_meadow") as Texture;
+		Host.Register("tiles/0", sheet);
+		Host.Register("tiles/c_0", Resources.Load("tiles/meadow"));
 		frames(1);
 		at(g, -10, 2, 1);
 		near(10, 2, g.get_plane_real_pos());
+		Assert.Same(sheet, g.get_map().get_tex_tiles());
 		frames(20);
 		Assert.True(g.get_plane_real_pos().x > 9);
 		at(g, -10, 2, 60);
