@@ -141,14 +141,11 @@ namespace UnityEngine
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
-		public static float Min(float a, float b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
-		public static int Min(int a, int b) => a < b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
 		/// Hermite interpolation 3t^2 - 2t^3 on the clamped t.
 		public static float SmoothStep(float from, float to, float t)

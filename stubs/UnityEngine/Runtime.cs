@@ -64,7 +64,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) => ints.TryGetValue(key, out int v) ? v : defaultValue;
 		public static void SetInt(string key, int value) => ints[key] = value;
 		public static bool HasKey(string key) => ints.ContainsKey(key);
-		public static void Save() { }
 	}
 
 	public static class Debug
