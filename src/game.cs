@@ -120,7 +120,7 @@ public class game : MonoBehaviour {
 			paused = false;
 	}
 
-	public void start_stage(int l, int s)
+	private void start_stage(int l, int s)
 	{
 		_gamedata.current_level = l;
 		_gamedata.current_stage = s;
