@@ -38,6 +38,7 @@ public class game : MonoBehaviour {
 	private control		plane_control;
 	private input		plane_input;
 	private hud			_hud;
+	private Transform	levels;
 	private end_results	results;
 	private oxy_bar		oxy;
 	private napsmap		map;
@@ -61,6 +62,7 @@ public class game : MonoBehaviour {
 		plane_control = plane.GetComponent<control>();
 		plane_input = plane.GetComponent<input>();
 
+		levels = GameObject.Find("levels").transform;
 		GameObject front = GameObject.Find("front");
 		_hud = front.GetComponent<hud>();
 		results = front.GetComponentInChildren<end_results>(true);
@@ -126,7 +128,7 @@ public class game : MonoBehaviour {
 		_gamedata.current_stage = s;
 		_gamedata.start_run();
 
-		for(int i=0;i<GameObject.Find("levels").transform.childCount;i++)
+		for(int i=0;i<levels.childCount;i++)
 			foreach(stage st in _gamedata.get_stages(i))
 				if(st.map != null) st.map.gameObject.SetActive(false);
 		current = _gamedata.get_stages(l)[s];
