@@ -202,9 +202,9 @@ public class end_results : MonoBehaviour
         // the full score.
         if (timers[3] == 0)
         {
+            score = d_score;
             d_score += _gamedata.broom_score;
             timers[3] = -1.0f;
-            score = d_score;
             v_score = 0.0f;
         }
 

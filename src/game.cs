@@ -53,6 +53,8 @@ public class game : MonoBehaviour {
 	private bool		landed;
 	private bool		released;
 	private Transform	checkpoint;
+	private int			lost_key = -1;
+	private int[]		lost_mails = new int[0];
 
 	void Start ()
 	{
@@ -89,7 +91,10 @@ public class game : MonoBehaviour {
 	void button_click(int[] pack)
 	{
 		if(pack[0] >= 100)
-			start_stage(pack[1], pack[0]-100);
+		{
+			if(!_gamedata.get_stage_locked(pack[1], pack[0]-100))
+				start_stage(pack[1], pack[0]-100);
+		}
 		else if(pack[0] == 1)
 		{
 			int l = pack[1];
@@ -190,6 +195,13 @@ public class game : MonoBehaviour {
 		plane_control = plane.AddComponent<control>();
 		plane_control.set_pos(checkpoint != null ? checkpoint.position : current.transform.position);
 		plane.renderer.material.color = new Color(1f, 1f, 1f, 1f);
+		// Spilled items go back in place only now, so the dying plane cannot take them again.
+		foreach(key ky in map.GetComponentsInChildren<key>(true))
+			if(ky.get_id() == lost_key) ky.collected = false;
+		foreach(mail ml in map.GetComponentsInChildren<mail>(true))
+			if(System.Array.IndexOf(lost_mails, ml.get_id()) >= 0) ml.reset(false);
+		lost_key = -1;
+		lost_mails = new int[0];
 		last_pos = plane.transform.position;
 		landed = false;
 		if(checkpoint != null)
@@ -202,7 +214,7 @@ public class game : MonoBehaviour {
 	void Update ()
 	{
 		if(plane_control != null)
-			plane_control.enabled = state == (int)game_state.RUNNING && !paused;
+			plane_control.enabled = state == (int)game_state.RUNNING && !paused && !landed;
 
 		if(state == (int)game_state.ANIMATION)
 		{
@@ -267,8 +279,8 @@ public class game : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Once per life: counts the crash, spills the carried key and mails and fades the plane out
-	/// for a second before it restarts.
+	/// Once per life: counts the crash, spills the carried key and mails (back in place at the
+	/// restart) and fades the plane out for a second before it restarts.
 	/// </summary>
 	public void die(int type)
 	{
@@ -280,19 +292,12 @@ public class game : MonoBehaviour {
 		landed = false;
 		Vector3 p = get_plane_real_pos();
 
-		int k = _gamedata.lose_key();
-		if(k >= 0)
-		{
+		lost_key = _gamedata.lose_key();
+		if(lost_key >= 0)
 			spawn(lost_key_prefab, p);
-			foreach(key ky in map.GetComponentsInChildren<key>(true))
-				if(ky.get_id() == k) ky.collected = false;
-		}
-		foreach(int m in _gamedata.lose_mails())
-		{
+		lost_mails = _gamedata.lose_mails();
+		foreach(int m in lost_mails)
 			spawn(lost_mail_prefab, p);
-			foreach(mail ml in map.GetComponentsInChildren<mail>(true))
-				if(ml.get_id() == m) ml.reset(false);
-		}
 	}
 
 	public void earn_coin()

@@ -159,7 +159,7 @@ public class menu_tests : world
 		Assert.False(gd.get_stage_locked(1, 0));
 	}
 
-	/// <summary>Stage s>0 stays locked until s-1 is finished; the first finish marks it new until clear_new_stage.</summary>
+	/// <summary>Stage s>0 stays locked, its button starting nothing, until s-1 is finished; the first finish marks it new until clear_new_stage.</summary>
 	[Fact]
 	public void stage_locks_and_new_flag()
 	{
@@ -168,6 +168,8 @@ public class menu_tests : world
 		game_data gd = game_data.Instance();
 		Assert.True(gd.get_stage_locked(1, 1));
 		Assert.False(gd.get_new_stage(1, 1));
+		click(gm, 101, 1);
+		Assert.Equal(0, gm.get_game_state());
 		finish(gm, 1, 0);
 		Assert.False(gd.get_stage_locked(1, 1));
 		Assert.True(gd.get_new_stage(1, 1));
@@ -392,7 +394,7 @@ public class menu_tests : world
 		return (t.FindChild("result") ?? t).GetComponent<TextMesh>().text;
 	}
 
-	/// <summary>After a finish the results count, reveal the earned stars one by one, count the score to star points plus broom_score; clear removes particles.</summary>
+	/// <summary>After a finish the results count, reveal the earned stars one by one, count the score to star points then up by broom_score; clear removes particles.</summary>
 	[Fact]
 	public void results_after_finish()
 	{
@@ -407,6 +409,7 @@ public class menu_tests : world
 		gm.mail_delivery();
 		frames(1);
 		exit(gm);
+		gd.broom_score = 50;
 		frames(12);
 		Assert.Equal("1/3", text(r, "coins"));
 		Assert.Equal("1/1", text(r, "delivery"));
@@ -423,7 +426,13 @@ public class menu_tests : world
 		Assert.True(star(r, "delivery").enter >= 0);
 		int counted = int.Parse(r.FindChild("score").GetComponent<TextMesh>().text);
 		Assert.InRange(counted, 1, 1599);
-		frames(15);
+		for(int i=0;i<30 && counted < 1600;i++)
+		{
+			frames(1);
+			counted = int.Parse(r.FindChild("score").GetComponent<TextMesh>().text);
+		}
+		Assert.InRange(counted, 1600, 1600+gd.broom_score-1);
+		frames(30);
 		Assert.Equal((1600+gd.broom_score).ToString(), r.FindChild("score").GetComponent<TextMesh>().text);
 		Assert.NotNull(r.FindChild("finish").FindChild("star").FindChild("ptc"));
 		r.GetComponent<end_results>().clear();

@@ -105,15 +105,19 @@ public class stage_tests : world
 		g.die(0);
 		Assert.Equal(0, d.keys_collected());
 		Assert.Equal(0, d.mails_delivered());
-		Assert.False(k.collected);
-		Assert.False(m.collected);
-		frames(1);
+		// The dying plane passes over the key's and the letter's places.
+		at(g, -7, -0.55f, 10);
+		at(g, -2, -0.85f, 10);
 		Assert.NotNull(GameObject.Find("lost_key(Clone)"));
 		Assert.NotNull(GameObject.Find("lost_mail(Clone)"));
-		seconds(0.5f);
+		seconds(0.2f);
 		g.die(0);
 		seconds(0.52f);
 		Assert.Equal(RUNNING, g.get_game_state());
+		Assert.False(k.collected);
+		Assert.False(m.collected);
+		Assert.Equal(0, d.keys_collected());
+		Assert.Equal(0, d.mails_delivered());
 		Assert.Equal(3, g.get_plane_state());
 		Vector3 b = GameObject.Find("bubble").transform.position;
 		near(b.x, b.y, g.get_plane_real_pos(), 0.01f);
@@ -315,13 +319,10 @@ public class stage_tests : world
 		obj("mirror", b.transform);
 		a.teleport_to = b.transform;
 		b.teleport_to = a.transform;
-		Texture sheet = Resources.Load("tiles/c_meadow") as Texture;
-		Host.Register("tiles/0", sheet);
-		Host.Register("tiles/c_0", Resources.Load("tiles/meadow"));
 		frames(1);
 		at(g, -10, 2, 1);
 		near(10, 2, g.get_plane_real_pos());
-		Assert.Same(sheet, g.get_map().get_tex_tiles());
+		Assert.Same(Resources.Load("tiles/0"), g.get_map().get_tex_tiles());
 		frames(20);
 		Assert.True(g.get_plane_real_pos().x > 9);
 		at(g, -10, 2, 60);
@@ -331,7 +332,7 @@ public class stage_tests : world
 		near(10, 2, g.get_plane_real_pos());
 	}
 
-	/// <summary>Landing holds the plane, refills oxygen and owns the checkpoint; pay_tap slides up while landed; only a new press takes off.</summary>
+	/// <summary>Landing holds the plane as it landed, refills oxygen and owns the checkpoint; pay_tap slides up while landed; only a new press takes off.</summary>
 	[Fact]
 	public void land_refills_and_new_press_takes_off()
 	{
@@ -344,6 +345,7 @@ public class stage_tests : world
 		press(true);
 		at(g, 11, -1.6f, 1);
 		Assert.Equal(3, g.get_plane_state());
+		float heading = g.get_angular_factor();
 		Assert.Equal(1f, g.get_oxy_value());
 		Assert.Equal(1, d.stage_owned_checkpoints());
 		seconds(0.5f);
@@ -354,6 +356,7 @@ public class stage_tests : world
 		Transform b = GameObject.Find("bubble").transform;
 		near(b.position.x, b.position.y, g.get_plane_real_pos(), 0.01f);
 		Assert.InRange(tap.transform.localPosition.y, -2.2f, -2f);
+		Assert.Equal(heading, g.get_angular_factor(), 0.001);
 		press(true);
 		frames(1);
 		Assert.Equal(0, g.get_plane_state());
