@@ -639,13 +639,14 @@ public class napsmap : MonoBehaviour
 				if(!tile_set)
 				{
 					ushort pt = (ushort)(t&T_MASK);
-					// Cells keep the same X flip as the run's first tile; an empty or marked cell
-					// ends the run.
+					// Cells keep the same X and Y flips as the run's first tile; an empty or marked
+					// cell ends the run.
 					for(int aa=1;aa<tilemapWidth-x;aa++)
 					{
 						ushort tc = tiles[offs+x+aa+tilemapWidth*y];
 						if(bm && (tc&_FLIP_X) == 0) break;
 						if(!bm && !((tc&_FLIP_X) == 0)) break;
+						if(hm != ((tc&_FLIP_Y) == _FLIP_Y)) break;
 						if(tc == 0) break;
 						if((tc&_MARK)==_MARK) break;
 						tc&=T_MASK;

@@ -54,12 +54,12 @@ public class rope : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// The frame is integrated in steps of 0.002 s, forces solved afresh each step; longer
-		// steps make the stiff springs diverge.
+		// The frame is integrated in steps of 0.002 s, the last one taking what is left, forces
+		// solved afresh each step; longer steps make the stiff springs diverge.
         for (float t = Time.deltaTime; t > 0; t -= 0.002f)
         {
             rope_solve ();
-            rope_simulate(0.002f);
+            rope_simulate(Mathf.Min(t, 0.002f));
         }
 		
 		for(int i=0;i<len;++i){

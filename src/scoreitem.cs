@@ -64,7 +64,7 @@ public class scoreitem : MonoBehaviour {
 			}
 		}
 		if(dist < end){
-			alpha = 1f - (end - 1f - dist);
+			alpha = 1f - (end - dist);
 			if(alpha <= 0.0f){
 				alpha = 0.0f;
 			}

@@ -90,7 +90,7 @@ public class map_tests : world
 		Assert.Equal(new ushort[]{7, 0, 0, 0, 8, 0, 0, 0}, m.get_tiles());
 	}
 
-	/// <summary>Runs counting down under _FLIP_X / _FLIP_Y merge into one quad whose UVs start at the sheet's first cell and are swapped; existing "layer…" children are used.</summary>
+	/// <summary>Runs counting down under _FLIP_X / _FLIP_Y merge into one quad whose UVs start at the sheet's first cell and are swapped, a change of Y flip ends a run; existing "layer…" children are used.</summary>
 	[Fact]
 	public void flipped_runs_merge_with_swapped_uvs()
 	{
@@ -107,15 +107,18 @@ public class map_tests : world
 		m.set_tile_at(5, 0, 9, 0);
 		m.set_tile_at(7, 1, (ushort)(37|fy), 0);
 		m.set_tile_at(7, 2, (ushort)(21|fy), 0);
+		m.set_tile_at(0, 3, 1, 0);
+		m.set_tile_at(1, 3, (ushort)(2|fy), 0);
 		m.GenerateTilemap();
 		Assert.Equal(3, go.transform.childCount);
 		Mesh me = mesh(m, 0);
 		Assert.Null(go.transform.GetChild(1).GetComponent<MeshFilter>());
 		Assert.Empty(mesh(m, 2).vertices);
-		Assert.Equal(4*4, me.vertices.Length);
+		Assert.Equal(6*4, me.vertices.Length);
 		uv(me, 0, 8, 15, 5, 16);
 		uv(me, 1, 3, 15, 4, 16);
 		uv(me, 3, 5, 15, 6, 13);
+		uv(me, 5, 2, 16, 3, 15);
 		near(1.5f, -0.5f, me.vertices[12]);
 		near(2f, 0.5f, me.vertices[15]);
 		Assert.Equal(7|fx, m.get_tile_at(0, 0, 0));
@@ -394,15 +397,24 @@ public class map_tests : world
 		Assert.Same(f.textures[0], q.renderer.material.mainTexture);
 	}
 
-	/// <summary>A rope's masses hang from its origin, sinking under gravity one spring length apart.</summary>
-	[Fact]
-	public void rope_hangs_from_origin()
+	// A rope of four masses after n frames of step s.
+	static Transform rope(float s, int n)
 	{
+		Host.Clear();
 		GameObject r = new GameObject("rope");
 		for(int i=0;i<4;i++) new GameObject("m").transform.parent = r.transform;
 		r.AddComponent<rope>();
-		seconds(1);
-		Transform t = r.transform;
+		for(int i=0;i<n;i++) Host.Frame(s);
+		return r.transform;
+	}
+
+	/// <summary>A rope's masses hang from its origin, sinking under gravity one spring length apart, in the same time whatever the frame step.</summary>
+	[Fact]
+	public void rope_hangs_from_origin()
+	{
+		Vector3 fine = rope(0.001f, 2000).GetChild(3).localPosition;
+		Transform t = rope(0.003f, 667);
+		near(fine.x, fine.y, t.GetChild(3).localPosition, 0.002);
 		Assert.Equal(Vector3.zero, t.GetChild(0).localPosition);
 		for(int i=1;i<4;i++) Assert.Equal(1, Vector3.Distance(t.GetChild(i).localPosition, t.GetChild(i-1).localPosition), 0.05);
 		Assert.True(t.GetChild(3).localPosition.y < t.GetChild(1).localPosition.y);
@@ -459,7 +471,7 @@ public class map_tests : world
 		Assert.Null(GameObject.Find("skull(Clone)"));
 	}
 
-	/// <summary>A leaderboard row shows rank, name and score, fades above the camera band, hides rank 0 and falls back to the icon's own texture.</summary>
+	/// <summary>A leaderboard row shows rank, name and score, fades above and below the camera band, hides rank 0 and falls back to the icon's own texture.</summary>
 	[Fact]
 	public void scoreitem_row()
 	{
@@ -482,6 +494,9 @@ public class map_tests : world
 		frames(1);
 		Assert.Equal(0.5f, t[1].color.a, 0.001);
 		Assert.Same(tex, icon.material.mainTexture);
+		row.transform.position = new Vector3(0, 3.5f, 0);
+		frames(1);
+		Assert.Equal(0.5f, t[1].color.a, 0.001);
 		si.set("", null, 0, 0);
 		row.transform.position = new Vector3(0, 5, 0);
 		frames(1);
