@@ -35,12 +35,6 @@ public class map_tests : world
 		return m.transform.GetChild(l).GetComponent<MeshFilter>().mesh;
 	}
 
-	static void near(float x, float y, Vector3 v, double tol = 0.01)
-	{
-		Assert.Equal(x, v.x, tol);
-		Assert.Equal(y, v.y, tol);
-	}
-
 	/// <summary>
 	/// Quad q's first and last UV corners, in sixteenths of the sheet.
 	/// </summary>

@@ -35,12 +35,6 @@ public class stage_tests : world
 		frames(1);
 	}
 
-	static void near(float x, float y, Vector3 p, float d = 0.1f)
-	{
-		Assert.InRange(p.x, x-d, x+d);
-		Assert.InRange(p.y, y-d, y+d);
-	}
-
 	/// <summary>The README input flies the whole stage: finished with stars 7, records and results.</summary>
 	[Fact]
 	public void readme_input_finishes_with_all_stars()
@@ -321,15 +315,15 @@ public class stage_tests : world
 		b.teleport_to = a.transform;
 		frames(1);
 		at(g, -10, 2, 1);
-		near(10, 2, g.get_plane_real_pos());
+		near(10, 2, g.get_plane_real_pos(), 0.1);
 		Assert.Same(Resources.Load("tiles/0"), g.get_map().get_tex_tiles());
 		frames(20);
 		Assert.True(g.get_plane_real_pos().x > 9);
 		at(g, -10, 2, 60);
-		near(-10, 2, g.get_plane_real_pos());
+		near(-10, 2, g.get_plane_real_pos(), 0.1);
 		at(g, -4, 1, 60);
 		at(g, -10, 2, 1);
-		near(10, 2, g.get_plane_real_pos());
+		near(10, 2, g.get_plane_real_pos(), 0.1);
 	}
 
 	/// <summary>Landing holds the plane as it landed, refills oxygen and owns the checkpoint; pay_tap slides up while landed; only a new press takes off.</summary>

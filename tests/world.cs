@@ -32,6 +32,15 @@ public abstract class world : System.IDisposable
 		return play.obj(name, parent, x, y, sx, sy);
 	}
 
+	/// <summary>
+	/// v's x and y each within tol of (x, y).
+	/// </summary>
+	protected static void near(float x, float y, Vector3 v, double tol = 0.01)
+	{
+		Assert.Equal(x, v.x, tol);
+		Assert.Equal(y, v.y, tol);
+	}
+
 	protected static void frames(int n)
 	{
 		for(int i=0;i<n;i++) Host.Frame(dt);
