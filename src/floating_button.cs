@@ -232,8 +232,8 @@ public class floating_button : MonoBehaviour {
         }
 
 
-        // The hit box is always within one world unit of the center in each axis.
-        if (Mathf.Abs(_wpos.x) < 1 && Mathf.Abs(_wpos.y) < 1)
+        // The hit box is a little under half the button's scale (times its parent's) each way.
+        if (Mathf.Abs(_wpos.x) < lpos.x && Mathf.Abs(_wpos.y) < lpos.y)
         {
             // Sent as function id then data; the other two slots stay zero.
             int[] pack = new int[4];

@@ -77,16 +77,16 @@ public class menu_tests : world
 		exit(gm);
 	}
 
-	/// <summary>A tap within one unit of a working button starts its stage; one further away does nothing.</summary>
+	/// <summary>A tap within a little under half a working button's scale starts its stage; one just outside does nothing.</summary>
 	[Fact]
 	public void button_click_starts_stage()
 	{
 		game gm = stage(false);
 		button("b", null, 0, 100, 0);
 		frames(3);
-		tap(620);
-		Assert.Equal(0, gm.get_game_state());
 		tap(560);
+		Assert.Equal(0, gm.get_game_state());
+		tap(540);
 		Assert.Equal(1, gm.get_game_state());
 		Assert.Equal(0, game_data.Instance().current_stage);
 	}
