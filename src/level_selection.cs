@@ -9,9 +9,12 @@ public class level_selection : MonoBehaviour {
 	private input		input_class;
     
 	private Transform[]	lv_btn;	
+	// Where each level button rests when in; sliding in or out moves from there.
+	private Vector3[]	lv_pos;
 	private Transform[]	st_btn;	
 	
 	private bool			inout;
+	private bool			held;
 		
 	private void levels_in()
 	{
@@ -42,7 +45,7 @@ public class level_selection : MonoBehaviour {
 			}
 
 			
-			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, moa,lv_btn[i+j*4].transform.localPosition);
+			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, moa,lv_pos[i+j*4]);
 			lf.set_in(dod);
 		}
 	}
@@ -76,20 +79,20 @@ public class level_selection : MonoBehaviour {
 			}
 
 			
-			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, moa,lv_btn[i+j*4].transform.localPosition);
+			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, moa,lv_pos[i+j*4]);
 			lf.set_out(dod);
 		}
 	}
 	
 	void Start ()
 	{
-		bool v=true;
 		input_class	= gameObject.GetComponent("input") as input;
 
 		_levels		= transform.FindChild("_levels") as Transform;
 		_stages		= transform.FindChild("_stages") as Transform;
 
 		lv_btn = new Transform[12];
+		lv_pos = new Vector3[12];
 	
 		for(int j=0;j<3;j++)
 		for(int i=0;i<4;i++)
@@ -100,6 +103,7 @@ public class level_selection : MonoBehaviour {
 				new Vector3(-4+i*2.5f, 3-2.5f*j, 20), qr) as Transform;
 			
 			lv_btn[i+j*4].transform.parent = _levels.transform;
+			lv_pos[i+j*4] = lv_btn[i+j*4].transform.localPosition;
 		
 			int _id = i+(j)*4;
 			
@@ -154,8 +158,14 @@ public class level_selection : MonoBehaviour {
 		}
 		
 		_stages.localRotation = Quaternion.Euler(0,0,5);
+	}
 
-		if(input_class.get_click(0))
+	// Update is called once per frame
+	void Update () 
+	{
+		bool v = input_class.get_click(0);
+		// A new press toggles the levels out or back in; holding it does not.
+		if(v && !held)
 		{
 			inout^=v;
 			if(inout)
@@ -167,10 +177,6 @@ public class level_selection : MonoBehaviour {
 				levels_in();
 			}
 		}
-	}
-
-	// Update is called once per frame
-	void Update () 
-	{
+		held = v;
 	}
 }

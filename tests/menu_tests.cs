@@ -374,13 +374,18 @@ public class menu_tests : world
 		Assert.Equal(3.5f, lv.GetChild(11).localPosition.x);
 	}
 
-	/// <summary>A press held while the grid starts slides the level buttons out, 16 units down.</summary>
+	/// <summary>A press slides the level buttons out, 16 units down, however long it is held; the next press slides them back in.</summary>
 	[Fact]
-	public void grid_slides_out_when_held()
+	public void grid_slides_out_and_back_on_press()
 	{
 		Transform lv = grid(true).FindChild("_levels");
 		seconds(2);
 		Assert.Equal(-18f, lv.GetChild(11).localPosition.y, 0);
+		press(false);
+		frames(1);
+		press(true);
+		seconds(2);
+		Assert.Equal(-2f, lv.GetChild(11).localPosition.y, 0);
 	}
 
 	private static stage_star star(Transform panel, string row)
