@@ -75,8 +75,8 @@ public class fake_rope : MonoBehaviour
                 c = (Mathf.PI * 2.0f) - c % (Mathf.PI * 2.0f);
             }
 
-            // When they are more than half a turn apart, the target is moved a turn up so damping
-            // goes the shorter way.
+            // When they are more than half a turn apart, the target is moved a turn up or down so
+            // damping goes the shorter way.
             if (Mathf.Abs(a - c) >= Mathf.PI)
             {
                 if (c < a)
@@ -85,7 +85,7 @@ public class fake_rope : MonoBehaviour
                 }
             }
 
-            if (Mathf.Abs(a - c) >= 2*Mathf.PI)
+            if (Mathf.Abs(a - c) >= Mathf.PI)
             {
                 if (c > a)
                 {

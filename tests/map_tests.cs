@@ -415,7 +415,7 @@ public class map_tests : world
 		Assert.True(t.GetChild(1).localPosition.y < 0);
 	}
 
-	/// <summary>fake_rope swings its "man…" children end to end toward the angle set, other children untouched.</summary>
+	/// <summary>fake_rope swings its "man…" children end to end toward the angle set, the shorter way round, other children untouched.</summary>
 	[Fact]
 	public void fake_rope_swings_to_angle()
 	{
@@ -428,6 +428,9 @@ public class map_tests : world
 		near(0.5f, 0, m1.localPosition);
 		near(1, 0, m2.localPosition);
 		Assert.Equal(new Vector3(3, 3, 0), rock.localPosition);
+		f.set_angle_len(Mathf.PI*1.5f, 0.5f);
+		frames(1);
+		Assert.True(m1.localPosition.y < 0);
 	}
 
 	static man passenger(float x, float y, bool alive)
