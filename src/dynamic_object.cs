@@ -41,6 +41,8 @@ public class dynamic_object : MonoBehaviour
     bool done_once = false;
 
     private float angle_start = 0;
+    // The angle taken at initialization; pingpong moves angle_start, reset goes back to this.
+    private float angle_first = 0;
     public float angle_range = 0;
     private bool init = false;
 
@@ -109,6 +111,7 @@ public class dynamic_object : MonoBehaviour
         // The Euler z from ToEuler is in radians; 57.32484 is roughly 180/pi and turns it into
         // degrees to match Quaternion.Euler.
         angle_start = this.transform.localRotation.ToEuler().z*57.32484f;
+        angle_first = angle_start;
         angle = angle_start;
         wtime = wait_time;
         time = 0;
@@ -180,13 +183,13 @@ public class dynamic_object : MonoBehaviour
             if (has_trigger || _t)
             {
                 _active = false;
-                angle = angle_start;
+                angle = angle_start = angle_first;
                 time = 0;
                 wtime = wait_time;
                 ptime = 0;
                 forward = true;
-                // Clears the pingpong start offset as well, so a rewound pingpong object starts
-                // again from its original position.
+                // Clears the pingpong start angle and offset as well, so a rewound pingpong object
+                // starts again from its original pose.
                 offset = distance_start = new Vector2(0, 0);
                 build_frame();
             }

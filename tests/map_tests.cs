@@ -278,7 +278,7 @@ public class map_tests : world
 		return o;
 	}
 
-	/// <summary>Scenery waits, moves and turns over the action, pauses, then pingpongs back; the history ring replays a recorded moment and reset(true) rewinds it idle.</summary>
+	/// <summary>Scenery waits, moves and turns over the action, pauses, then pingpongs back; reset(true) rewinds it idle to its first pose and the history ring replays a recorded moment.</summary>
 	[Fact]
 	public void scenery_phases_pingpong_and_history()
 	{
@@ -296,13 +296,13 @@ public class map_tests : world
 		int at = game_data.Instance().time_machine_pos;
 		seconds(0.5f);
 		Assert.True(o.get_position().x < 1.5f);
-		o.get_time_moment(at);
-		near(2, 10, o.get_position(), 0.001);
-		Assert.Equal(90, o.get_angle(), 0.001);
 		o.reset(true);
 		frames(10);
 		Assert.Equal(new Vector3(0, 10, 0), o.get_position());
 		Assert.Equal(0, o.get_angle(), 0.001);
+		o.get_time_moment(at);
+		near(2, 10, o.get_position(), 0.001);
+		Assert.Equal(90, o.get_angle(), 0.001);
 	}
 
 	/// <summary>A trigger box holds scenery idle until the plane is inside it; its cutscene sets ANIMATION for that time and the verse; reset rewinds it.</summary>
