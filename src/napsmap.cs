@@ -197,7 +197,7 @@ public class napsmap : MonoBehaviour
 	{
 		if(!allow_undo) return;
 	
-		if(undo_tiles == null) undo_tiles = new ushort[tilemapWidth*tilemapHeight*2];
+		if(undo_tiles == null || undo_tiles.Length != tiles.Length) undo_tiles = new ushort[tilemapWidth*tilemapHeight*2];
 
 		System.Buffer.BlockCopy(tiles,0,undo_tiles,0,(tilemapWidth*tilemapHeight*2)*2);
 	}

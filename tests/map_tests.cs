@@ -156,7 +156,7 @@ public class map_tests : world
 		Assert.Equal(7, m.get_tile_at(0, 0, 1));
 	}
 
-	/// <summary>undo swaps the map with the save_undo snapshot, only with allow_undo.</summary>
+	/// <summary>undo swaps the map with the save_undo snapshot, only with allow_undo, also after a larger create.</summary>
 	[Fact]
 	public void undo_swaps_with_snapshot()
 	{
@@ -174,6 +174,10 @@ public class map_tests : world
 		m.undo();
 		Assert.Equal(3, m.get_tile_at(0, 0, 1));
 		Assert.Equal(2, m.get_tile_at(0, 0, 0));
+		m.create(3, 3, null);
+		m.set_tile_at(2, 2, 4, 0);
+		m.undo();
+		Assert.Equal(0, m.get_tile_at(2, 2, 0));
 	}
 
 	/// <summary>In tile_set mode each cell holds its own index and gets its own quad.</summary>
