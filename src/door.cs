@@ -37,7 +37,7 @@ public class door : MonoBehaviour {
 		{
 			if(_game != null)
 			{
-				Transform ptc = Instantiate(_game.ptc_open_door_prefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0)) as Transform;
+				Transform ptc = Instantiate(_game.ptc_open_door_prefab, new Vector3(0, 0, 0), Quaternion.identity) as Transform;
 				ptc.transform.localPosition = transform.position;
 				ptc.gameObject.name = "ptc";
 			}

@@ -407,7 +407,7 @@ public class game : MonoBehaviour {
 	private void spawn(Transform prefab, Vector3 p)
 	{
 		if(prefab == null) return;
-		Instantiate(prefab, p, new Quaternion(0, 0, 0, 0));
+		Instantiate(prefab, p, Quaternion.identity);
 	}
 
 	public int get_game_state()

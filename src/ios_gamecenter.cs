@@ -39,6 +39,12 @@ public class ios_gamecenter : MonoBehaviour {
 		GameCenterManager.init ();
 	}
 	
+	void OnDestroy()
+	{
+		GameCenterManager.OnAuthFinished  -= OnAuthFinished;
+		GameCenterManager.OnScoresListLoaded -= OnScoresListLoaded;
+	}
+	
 	//callbacks
 	
 	void OnAchievementsLoaded() {

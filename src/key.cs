@@ -67,7 +67,7 @@ public class key : MonoBehaviour {
 
 					Transform ts = (GameObject.Instantiate(_game.ptc_stars_prefab, 
                             new Vector3(0,0,0),
-                            new Quaternion(0,0,0,0)) as Transform);
+                            Quaternion.identity) as Transform);
 
                         ts.transform.localPosition = transform.position;
                         ts.gameObject.name = "ptc";

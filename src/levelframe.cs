@@ -146,11 +146,6 @@ public int level_id;
 			 (lock_stars.FindChild("num").gameObject.GetComponent("TextMesh") as TextMesh)	.text
 				= _gamedata.get_stars_needed(level_id).ToString();
 			
-			if(glow.active)
-			{
-				glow.gameObject.SetActive(false);
-			}
-			
 			if(_gamedata.promo_time > 0 && _gamedata.current_level+1 == level_id)
 			{
 				if(!glow.active)
@@ -161,6 +156,10 @@ public int level_id;
 				{
 					glow.renderer.material.color = new Color(1,1,1,Mathf.Sin(Time.realtimeSinceStartup*5)*0.5f+0.5f);
 				}
+			}
+			else if(glow.active)
+			{
+				glow.gameObject.SetActive(false);
 			}
 			
 			(lock_coins.gameObject.GetComponent("floating_button") as floating_button).data = level_id;

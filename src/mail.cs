@@ -130,7 +130,7 @@ public class mail : MonoBehaviour {
 					
 					if(_game != null)
 					{
-						Transform particle = (Transform)Instantiate(_game.ptc_stars_prefab, new Vector3(0f, 0f, 0f), new Quaternion(0f,0f,0f,0f));
+						Transform particle = (Transform)Instantiate(_game.ptc_stars_prefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
 						particle.transform.localPosition = transform.position;
 						particle.gameObject.name = "ptc";
 					}

@@ -88,7 +88,7 @@ public class mailbox : MonoBehaviour {
 					{
 						_game.mail_delivery();
 						
-						Transform particle = (Transform)Instantiate(_game.ptc_mailbox_prefab, new Vector3(0f, 0f, 0f), new Quaternion(0f,0f,0f,0f));
+						Transform particle = (Transform)Instantiate(_game.ptc_mailbox_prefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
 						particle.transform.parent = transform;
 						particle.transform.localPosition = new Vector3(0, 0, -20);
 						particle.gameObject.name = "ptc";

@@ -96,7 +96,7 @@ public class man : MonoBehaviour {
 					{
 						pos = transform.position;
 						pos.z -= 1;
-						Instantiate(skull_prefab, pos, new Quaternion(0f,0f,0f,0f));
+						Instantiate(skull_prefab, pos, Quaternion.identity);
 						ground = true;
 					}
 				}

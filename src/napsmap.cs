@@ -117,7 +117,7 @@ public class napsmap : MonoBehaviour
 	public void assign_tiles(int t)
 	{
 		// Defers the switch to the next Update when the textures are not loaded yet.
-		if(tiles_textures == null || !(col_tiles_texture) || !(tiles_textures[t]) || !(col_tiles_textures[t])) book_assign_tiles = t;
+		if(tiles_textures == null || !(tiles_textures[t]) || !(col_tiles_textures[t])) book_assign_tiles = t;
 		else assign_tiles(tiles_textures[t],col_tiles_textures[t]);
 	}
 
@@ -389,9 +389,9 @@ public class napsmap : MonoBehaviour
 		{
 			switch(sk)
 			{
-				case 0: map_sky = Instantiate(sky_prefab,new Vector3(0,0,0),new Quaternion(0,0,0,0)) as Transform; break;
-				case 1: map_sky = Instantiate(sky_prefab_2,new Vector3(0,0,0),new Quaternion(0,0,0,0)) as Transform; break;
-				case 2: map_sky = Instantiate(sky_prefab_3,new Vector3(0,0,0),new Quaternion(0,0,0,0)) as Transform; break;
+				case 0: map_sky = Instantiate(sky_prefab,new Vector3(0,0,0),Quaternion.identity) as Transform; break;
+				case 1: map_sky = Instantiate(sky_prefab_2,new Vector3(0,0,0),Quaternion.identity) as Transform; break;
+				case 2: map_sky = Instantiate(sky_prefab_3,new Vector3(0,0,0),Quaternion.identity) as Transform; break;
 			}
 			map_sky.transform.parent = transform;
 			map_sky.transform.localPosition = new Vector3(0,0,100f);

@@ -37,7 +37,7 @@ public class stage_star : MonoBehaviour {
 				if(ptc_prefab != null){
 					// Particles are spawned once, in the frame the countdown crosses zero, and
 					// named so clear can find them.
-					Transform _instance = Instantiate(ptc_prefab, new Vector3(0,0,0), new Quaternion(0,0,0,0)) as Transform;
+					Transform _instance = Instantiate(ptc_prefab, new Vector3(0,0,0), Quaternion.identity) as Transform;
 					_instance.transform.parent = transform;
 					_instance.transform.localPosition = new Vector3(0,0,-20);
 					_instance.gameObject.name = "ptc";

@@ -54,7 +54,7 @@ public class stageframe : MonoBehaviour {
 			if(enter <= 0){
 				btn.transform.localPosition = pos;
 				if(ptc_prefab != null){
-					Transform _instance = Instantiate(ptc_prefab, new Vector3(0,0,0), new Quaternion(0,0,0,0)) as Transform;
+					Transform _instance = Instantiate(ptc_prefab, new Vector3(0,0,0), Quaternion.identity) as Transform;
 					_instance.transform.parent = transform;
 					_instance.transform.localPosition = new Vector3(0,0,-20);
 					_instance.gameObject.name = "ptc";

@@ -137,7 +137,7 @@ namespace UnityEngine
 		internal void DestroyTree()
 		{
 			foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyTree();
-			foreach (Component c in components) c.destroyed = true;
+			foreach (Component c in components) { if (c is MonoBehaviour && !c.destroyed) Scene.Call(c, "OnDestroy"); c.destroyed = true; }
 			transform.parentField?.children.Remove(transform);
 			destroyed = true;
 			Scene.objects.Remove(this);

@@ -34,7 +34,7 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			if (obj is GameObject go) go.DestroyTree();
 			else if (obj is Transform) Console.Error.WriteLine("Can't destroy Transform component of " + obj.name);
-			else if (obj is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
+			else if (obj is Component c) { if (c is MonoBehaviour) Scene.Call(c, "OnDestroy"); c.destroyed = true; c.gameObject.components.Remove(c); }
 			else obj.destroyed = true;
 		}
 
