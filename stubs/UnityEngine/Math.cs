@@ -51,13 +51,12 @@ namespace UnityEngine
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 	}
 
-	/// Rotation as a unit quaternion; the all-zero quaternion (as `new Quaternion()` gives) acts as identity.
+	/// Rotation as a unit quaternion.
 	public struct Quaternion
 	{
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-		internal Quaternion Fixed => x == 0 && y == 0 && z == 0 && w == 0 ? identity : this;
 
 		/// Degrees; applied around z, then x, then y (as Unity composes Euler angles).
 		public static Quaternion Euler(float ex, float ey, float ez)
@@ -71,7 +70,6 @@ namespace UnityEngine
 
 		public static Quaternion Inverse(Quaternion q)
 		{
-			q = q.Fixed;
 			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
@@ -79,7 +77,7 @@ namespace UnityEngine
 		/// Euler angles in radians, each in (-pi, pi].
 		public Vector3 ToEuler()
 		{
-			Quaternion q = Fixed;
+			Quaternion q = this;
 			double m12 = 2 * (q.y * q.z - q.w * q.x), m10 = 2 * (q.x * q.y + q.w * q.z), m11 = 1 - 2 * (q.x * q.x + q.z * q.z);
 			double m02 = 2 * (q.x * q.z + q.w * q.y), m22 = 1 - 2 * (q.x * q.x + q.y * q.y);
 			double m20 = 2 * (q.x * q.z - q.w * q.y), m00 = 1 - 2 * (q.y * q.y + q.z * q.z);
@@ -102,7 +100,6 @@ namespace UnityEngine
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
-			a = a.Fixed; b = b.Fixed;
 			return new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 				a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
@@ -112,7 +109,6 @@ namespace UnityEngine
 
 		public static Vector3 operator *(Quaternion q, Vector3 v)
 		{
-			q = q.Fixed;
 			// v + 2w(u x v) + 2u x (u x v), with u the vector part
 			float cx = q.y * v.z - q.z * v.y, cy = q.z * v.x - q.x * v.z, cz = q.x * v.y - q.y * v.x;
 			float dx = q.y * cz - q.z * cy, dy = q.z * cx - q.x * cz, dz = q.x * cy - q.y * cx;

@@ -48,7 +48,7 @@ namespace UnityEngine
 
 		public Quaternion rotation
 		{
-			get => parentField is null ? localRotation.Fixed : parentField.rotation * localRotation;
+			get => parentField is null ? localRotation : parentField.rotation * localRotation;
 			set => localRotation = parentField is null ? value : Quaternion.Inverse(parentField.rotation) * value;
 		}
 
