@@ -56,13 +56,13 @@ public class coin : MonoBehaviour {
             plane_pos = _game.get_plane_real_pos();
         }
 			
-        if (anim_anyway || (_game == null) || ((_game.get_game_state() == 1) && !_game.get_paused()))
+        if (anim_anyway || (_game == null) || ((_game.get_game_state() == (int)game_state.RUNNING) && !_game.get_paused()))
             frame += Time.deltaTime * 30.0f * spd;
 			
 		// Outside play or while paused the coin freezes on frame 3, unless anim_anyway is set.
 		if(!anim_anyway)
 		if((_game != null))
-		if((_game.get_game_state()!=1) || (_game.get_paused()))
+		if((_game.get_game_state()!=(int)game_state.RUNNING) || (_game.get_paused()))
 			frame = 3.0f;
 			
 		// q is the column and q2 the row of the 16-frame sheet. Frame 6 gives q 2 and q2 1, so the
@@ -105,7 +105,7 @@ public class coin : MonoBehaviour {
 
         // Overlap treats the coin's localScale as the half-size of a box around its world
         // position.
-        if ((_game != null) && (_game.get_game_state() == 1))
+        if ((_game != null) && (_game.get_game_state() == (int)game_state.RUNNING))
         if (!hud && !collected)
         if (Mathf.Abs(plane_pos.x - transform.position.x) < transform.localScale.x)
         if (Mathf.Abs(plane_pos.y - transform.position.y) < transform.localScale.y)

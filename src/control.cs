@@ -61,7 +61,7 @@ public class control : MonoBehaviour {
 		if (alive)
         {
             check_collision();
-    	    if(input_class.get_click(0))
+    	    if(input_class.get_click(MouseButton.Left))
     		{
     			// While held, the downward drift decays by 5% per frame instead of stopping at
     			// once.

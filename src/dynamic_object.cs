@@ -247,8 +247,8 @@ public class dynamic_object : MonoBehaviour
 
         if (this.audio != null)
         {
-            // Outside state 1 the sound is muted but keeps playing.
-            if (_game.get_game_state() == 1)
+            // Outside RUNNING the sound is muted but keeps playing.
+            if (_game.get_game_state() == (int)game_state.RUNNING)
             {
                 this.audio.volume = 1 - d;
             }
@@ -260,7 +260,7 @@ public class dynamic_object : MonoBehaviour
         }
         if (_game != null)
         {
-            if (_game.get_paused() || _game.get_game_state() != 1)
+            if (_game.get_paused() || _game.get_game_state() != (int)game_state.RUNNING)
             {
                 return;
             }
@@ -315,7 +315,7 @@ public class dynamic_object : MonoBehaviour
 
         if (_game != null)
         {
-            if (_game.get_paused() || _game.get_game_state() != 1)
+            if (_game.get_paused() || _game.get_game_state() != (int)game_state.RUNNING)
             {
                 return;
             }

@@ -59,7 +59,7 @@ public class enemy_collider : MonoBehaviour {
 	        {
 	            if (!_box.isTrigger)
 	            {
-	                if (_game.get_game_state() == 1)
+	                if (_game.get_game_state() == (int)game_state.RUNNING)
 	                {
 	                    if (_gamedata.enemy != 0)
 	                    {

@@ -149,7 +149,7 @@ public class floating_button : MonoBehaviour {
 
 	    // Without avoid_drag, a click fires on the first frame of a press; with it, it fires on
 	    // release if the drag was small.
-	    if (input_class.get_click(0))
+	    if (input_class.get_click(MouseButton.Left))
 	    {
 	        if (!pressed)
 	        {

@@ -236,7 +236,7 @@ public class game : MonoBehaviour {
 			if(landed)
 			{
 				// Taking off needs a new press after landing.
-				if(!plane_input.get_click(0)) released = true;
+				if(!plane_input.get_click(MouseButton.Left)) released = true;
 				else if(released) landed = false;
 			}
 			else

@@ -163,7 +163,7 @@ public class level_selection : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		bool v = input_class.get_click(0);
+		bool v = input_class.get_click(MouseButton.Left);
 		// A new press toggles the levels out or back in; holding it does not.
 		if(v && !held)
 		{

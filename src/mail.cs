@@ -74,7 +74,7 @@ public class mail : MonoBehaviour {
 			scr_pos2 = _game.get_plane_pos();
 		}
 		
-		if(_game == null || (_game.get_game_state() == 1 && !_game.get_paused()))
+		if(_game == null || (_game.get_game_state() == (int)game_state.RUNNING && !_game.get_paused()))
 		{
 			angle += Time.deltaTime * 500f;
 		}
@@ -84,7 +84,7 @@ public class mail : MonoBehaviour {
 		// Spin stops and resets to face-on whenever play is not running or is paused.
 		if(_game != null)
 		{
-			if(_game.get_game_state() != 1 || _game.get_paused())
+			if(_game.get_game_state() != (int)game_state.RUNNING || _game.get_paused())
 			{
 				angle = 0f;
 			}

@@ -11,7 +11,7 @@ public class test : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (input_class.get_click(0)) {
+		if (input_class.get_click(MouseButton.Left)) {
 			// The z angle is in radians here, as Cos and Sin use it directly.
 			Vector3 rt = this.transform.localRotation.ToEuler ();
 			Vector3 prev_v = new Vector3(0.0f,0.0f,1.0f);
