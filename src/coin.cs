@@ -69,10 +69,10 @@ public class coin : MonoBehaviour {
 		// offset is (0.5, -0.25). At spd 1 the frame advances 30 per second, one full cycle in
 		// about 0.53 s.
 		float q = Mathf.FloorToInt(frame) % 4;
-		float q2 = Mathf.FloorToInt((float)frame/4.0f) % 4;
+		float q2 = Mathf.FloorToInt(frame/4.0f) % 4;
 		
-		float px = ((float)q/4.0f);
-		float py = ((float)1.0f/4.0f) * q2 + ((float)1.0f/4.0f);
+		float px = q/4.0f;
+		float py = 1.0f/4.0f * q2 + 1.0f/4.0f;
             
 		renderer.material.mainTextureOffset = new Vector2(px, (1.0f/4.0f) - py);
 		

@@ -55,7 +55,7 @@ public class level_frame : MonoBehaviour {
 		int i=0;
 		stars = new Transform[4];
 		for(int c=0;c<transform.childCount;c++)
-		if(((transform.GetChild(c))as Transform).name.Contains("star"))
+		if(transform.GetChild(c).name.Contains("star"))
 		stars[i++] = transform.GetChild(c);
 		
 		if(!locked)

@@ -88,8 +88,8 @@ public class level_selection : MonoBehaviour {
 	{
 		input_class	= gameObject.GetComponent("input") as input;
 
-		_levels		= transform.FindChild("_levels") as Transform;
-		_stages		= transform.FindChild("_stages") as Transform;
+		_levels		= transform.FindChild("_levels");
+		_stages		= transform.FindChild("_stages");
 
 		lv_btn = new Transform[12];
 		lv_pos = new Vector3[12];

@@ -26,8 +26,8 @@ public class man : MonoBehaviour {
 		_game = GameObject.Find("game").GetComponent<game>();
 		_gamedata = game_data.Instance();
 		
-		(gameObject.GetComponent<CharacterJoint>()).connectedBody =
-			(attached_to.gameObject.GetComponent<Rigidbody>() as Rigidbody);
+		gameObject.GetComponent<CharacterJoint>().connectedBody =
+			attached_to.gameObject.GetComponent<Rigidbody>();
 		
 		skull_prefab = (GameObject)Resources.Load("prefabs/skull");
 		
@@ -47,14 +47,14 @@ public class man : MonoBehaviour {
 		// falls.
 		if(!alive && gameObject.GetComponent<CharacterJoint>())
 		{
-			(gameObject.GetComponent<CharacterJoint>() as CharacterJoint).breakForce = 0.0001f;
+			gameObject.GetComponent<CharacterJoint>().breakForce = 0.0001f;
 		}
 		
 		if(gameObject.GetComponent<CharacterJoint>())
 		{
-			(gameObject.GetComponent<CharacterJoint>() as CharacterJoint).anchor =
+			gameObject.GetComponent<CharacterJoint>().anchor =
 				new Vector3(0f, ((-0.5f+_alpha)*0.45f), 0f);
-			(gameObject.GetComponent<CharacterJoint>() as CharacterJoint).connectedAnchor =
+			gameObject.GetComponent<CharacterJoint>().connectedAnchor =
 				new Vector3(0f, -(_id+1)*_alpha*0.45f/2f, 0f);
 		}
 		

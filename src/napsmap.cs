@@ -517,7 +517,7 @@ public class napsmap : MonoBehaviour
 		layers[0] = null; layers[1] = null;
 		for(int a=0;a<transform.childCount;a++)
 		{
-			if((transform.GetChild(a).gameObject).name.Contains("layer"))
+			if(transform.GetChild(a).gameObject.name.Contains("layer"))
 			{
 				layers[l] = transform.GetChild(a).gameObject;
 				layers[l].transform.localPosition = new Vector3(0,0,0);
@@ -598,8 +598,8 @@ public class napsmap : MonoBehaviour
 		mtex = Materials[0].mainTexture;
 		if(mtex)
 		{
-			s_tile_w = 1f/(float)w_tiles;
-			s_tile_h = 1f/(float)h_tiles;
+			s_tile_w = 1f/w_tiles;
+			s_tile_h = 1f/h_tiles;
 		}
 		float bleed_plus = BleedingOffset;
 		float uv_x1,uv_x2,uv_y1,uv_y2;
@@ -638,7 +638,7 @@ public class napsmap : MonoBehaviour
 				
 				if(!tile_set)
 				{
-					ushort pt = (ushort)(t&T_MASK);
+					ushort pt = t;
 					// Cells keep the same X and Y flips as the run's first tile; an empty or marked
 					// cell ends the run.
 					for(int aa=1;aa<tilemapWidth-x;aa++)

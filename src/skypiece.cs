@@ -13,7 +13,7 @@ public class skypiece : MonoBehaviour {
 
 	void Start () {
 		pos = transform.localPosition;
-		box = gameObject.GetComponent<BoxCollider2D>() as BoxCollider2D;
+		box = gameObject.GetComponent<BoxCollider2D>();
 		if(box)
 		transform.localScale = new Vector3(60,box.size.y,1);
 		// Screens under 1024 pixels wide load the texture from the IOS subfolder instead.

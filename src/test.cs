@@ -6,7 +6,7 @@ public class test : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		input_class = gameObject.GetComponent<input>();
-		rb = (gameObject.GetComponent("Rigidbody2D") as Rigidbody2D);
+		rb = gameObject.GetComponent("Rigidbody2D") as Rigidbody2D;
 	}
 	
 	// Update is called once per frame
