@@ -331,7 +331,6 @@ public class dynamic_object : MonoBehaviour
     {
         //First search
         Component[] cl = this.gameObject.GetComponents<BoxCollider2D>();
-        System.Collections.ArrayList arr = new System.Collections.ArrayList();
         for (int k = 0; k < cl.Length; k++)
         {
             if (cl[k] != null)
@@ -490,7 +489,6 @@ public class dynamic_object : MonoBehaviour
     /// </summary>
     private void update(float dt)
     {
-        bool b = true;
         if (action_time <= 0)
             return;
         if (_active)
@@ -524,8 +522,7 @@ public class dynamic_object : MonoBehaviour
                             {
                                 if (pingpong)
                                 {
-                                    // XOR with true flips the direction.
-                                    forward = forward ^ b;
+                                    forward = !forward;
                                     time = 0;
                                     angle_start = angle;
                                     distance_start = offset;
@@ -563,7 +560,7 @@ public class dynamic_object : MonoBehaviour
                     {
                         if (pingpong)
                         {
-                            forward = forward ^ b;
+                            forward = !forward;
                             time = 0;
                             angle_start = angle;
                             distance_start = offset;

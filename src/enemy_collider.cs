@@ -24,7 +24,6 @@ public class enemy_collider : MonoBehaviour {
         }
         // Uses the first non-trigger box on the object as the hit area.
         Component[] cl = this.gameObject.GetComponents<BoxCollider2D>();
-        System.Collections.ArrayList arr = new System.Collections.ArrayList();
         for (int k = 0; k < cl.Length; k++)
         {
             if (cl[k] != null)

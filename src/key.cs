@@ -17,15 +17,11 @@ public class key : MonoBehaviour {
 	
 	void Start () 
 	{	
-		GameObject 		go;
-		Component 		cp;
-
-		go  	= GameObject.Find("game");
+		GameObject 		go = GameObject.Find("game");
 		
 		if(go)
 		{
-			cp = go.GetComponent("game");
-			_game = cp as game;
+			_game = go.GetComponent("game") as game;
 		}
 
 		_gamedata = game_data.Instance();

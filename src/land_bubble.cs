@@ -15,15 +15,11 @@ public class land_bubble : MonoBehaviour {
 		scale = transform.localScale;
 		pos = transform.localPosition;
 		
-		GameObject 		go;
-		Component 		cp;
-
-		go  	= GameObject.Find("game");
+		GameObject 		go = GameObject.Find("game");
 		
 		if(go)
 		{
-			cp = go.GetComponent("game");
-			_game = cp as game;
+			_game = go.GetComponent("game") as game;
 		}
 
 		_gamedata = game_data.Instance();

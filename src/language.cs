@@ -19,9 +19,7 @@ public class language : MonoBehaviour
 	    {
 			string str = rr.ToString();
 			
-			ArrayList new_array 		= new ArrayList();
-			
-			new_array 					= (ArrayList) MiniJSON.jsonDecode(str);
+			ArrayList new_array 		= (ArrayList) MiniJSON.jsonDecode(str);
 			
 			int tot_strings				= int.Parse(new_array[0].ToString());
 			int tot_per_string			= 6;

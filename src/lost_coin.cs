@@ -25,8 +25,6 @@ public class lost_coin : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Vector3 scr_pos = new Vector3(0f, 0f, 0f);
-		
 		// 30 animation frames per second; the frame counter walks columns first, then rows.
 		frame += Time.deltaTime * 30f;
 		float num_frame = Mathf.FloorToInt(frame)%4f;

@@ -23,8 +23,6 @@ public class lost_key : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Vector3 scr_pos = new Vector3(0f, 0f, 0f);
-		
 		renderer.material.color = new Color(1f, 1f, 1f, time);
 		
 		transform.localRotation = Quaternion.Euler(0, 0, time*360);

@@ -66,12 +66,10 @@ public class mail : MonoBehaviour {
 	
 	void Update () {
 		Vector3 scr_pos = new Vector3(0f, 0f, 0f);
-		Vector3 scr_pos2 = new Vector3(0f, 0f, 0f);
 		
 		if(_game != null)
 		{
 			scr_pos = _game.get_plane_pos();
-			scr_pos2 = _game.get_plane_pos();
 		}
 		
 		if(_game == null || (_game.get_game_state() == (int)game_state.RUNNING && !_game.get_paused()))
@@ -100,18 +98,17 @@ public class mail : MonoBehaviour {
 		}
 		
 		scr_pos.z = 0;
-		scr_pos2.z = 0;
 		
 		Vector3 pos = transform.localPosition;
 		pos.z = 0;
 		
 		// With the magnet on, a letter within 3 units eases toward the plane and drawn half
 		// transparent.
-		if(!hud && !collected && _gamedata.magnet != 0 && Vector3.Distance(scr_pos2, pos) < 3f)
+		if(!hud && !collected && _gamedata.magnet != 0 && Vector3.Distance(scr_pos, pos) < 3f)
 		{
 			renderer.material.color = new Color(1f, 1f, 1f, 0.5f);
-			pos.x = Mathf.SmoothDamp(pos.x, scr_pos2.x, ref spd_pos.x, 0.25f, 500);
-			pos.y = Mathf.SmoothDamp(pos.y, scr_pos2.y, ref spd_pos.y, 0.25f, 500);
+			pos.x = Mathf.SmoothDamp(pos.x, scr_pos.x, ref spd_pos.x, 0.25f, 500);
+			pos.y = Mathf.SmoothDamp(pos.y, scr_pos.y, ref spd_pos.y, 0.25f, 500);
 			pos.z = transform.localPosition.z;
 			transform.localPosition = pos;
 		}

@@ -399,7 +399,7 @@ public class napsmap : MonoBehaviour
 			
 			for(int a=0;a<map_sky.childCount;a++)
 			{
-				skypiece skp = map_sky.transform.GetChild(a).GetComponent<skypiece>();;
+				skypiece skp = map_sky.transform.GetChild(a).GetComponent<skypiece>();
 				if(skp)
 				{
 					switch(sk)

@@ -52,7 +52,7 @@ public class scoreitem : MonoBehaviour {
 		float alpha = 1f;
 		float start = 0;
 		float end = -3f;
-		transform.localScale = new Vector3 (1, 1, 1);;
+		transform.localScale = new Vector3 (1, 1, 1);
 		float pos = Camera.main.transform.localPosition.y + 7f;
 		float dist = transform.position.y - pos;
 		// Rows fade out over one unit above the line seven units above the camera, and over one

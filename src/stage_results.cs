@@ -22,15 +22,9 @@ public class stage_results : MonoBehaviour {
 		_val[1] = _gamedata.current_stage;
 		init (_val);
 	}
-	/// <summary>
-	/// The _val array built here is unused; level and stage come from _arr.
-	/// </summary>
 	public void init (int[] _arr) {
 		_game = GameObject.Find("game").GetComponent<game>();
 		_gamedata = game_data.Instance();
-		int[] _val = new int[2];
-		_val[0] = _gamedata.current_level;
-		_val[1] = _gamedata.current_stage;
 		timers = new float[4];
 		finish = transform.FindChild("finish");
 		coins =  transform.FindChild("coins");

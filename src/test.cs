@@ -14,10 +14,8 @@ public class test : MonoBehaviour {
 		if (input_class.get_click(MouseButton.Left)) {
 			// The z angle is in radians here, as Cos and Sin use it directly.
 			Vector3 rt = this.transform.localRotation.ToEuler ();
-			Vector3 prev_v = new Vector3(0.0f,0.0f,1.0f);
-			Vector3 sk;
 			float z = rt.z;
-			sk = new Vector3(Mathf.Cos(z)*10,Mathf.Sin(z)*10,0);
+			Vector3 sk = new Vector3(Mathf.Cos(z)*10,Mathf.Sin(z)*10,0);
 			// A click launches at speed 10 along the object's facing and spins in proportion to
 			// that speed.
 			rb.velocity = sk;
