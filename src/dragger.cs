@@ -22,13 +22,13 @@ public class dragger : MonoBehaviour {
         {
 		    Vector2 click_pos = input_class.get_click_pos();
 		    
-		    Vector3 click_Pos = Camera.main.ScreenToWorldPoint(new Vector3(click_pos.x, click_pos.y, 0.0f));
+		    Vector3 click_world = Camera.main.ScreenToWorldPoint(new Vector3(click_pos.x, click_pos.y, 0.0f));
 		    // The first held frame only records the cursor's offset from the map, so the map does
 		    // not jump under the cursor.
 		    if (!dragging)
             {
                 pos_start = transform.localPosition;
-                drag_offset = new Vector2(click_Pos.x - pos_start.x, click_Pos.y - pos_start.y);
+                drag_offset = new Vector2(click_world.x - pos_start.x, click_world.y - pos_start.y);
 		    
                 dragging = true;
             }
@@ -38,8 +38,8 @@ public class dragger : MonoBehaviour {
                 float y = gameObject.GetComponent<napsmap>().tileHeight;
                 // Floor snaps toward negative infinity. With tileWidth 2, x 5.3 gives 4 and x -0.5
                 // gives -2.
-                dest_pos.x = Mathf.FloorToInt((click_Pos.x - drag_offset.x) / x) * x; 
-                dest_pos.y = Mathf.FloorToInt((click_Pos.y - drag_offset.y) / y) * y;
+                dest_pos.x = Mathf.FloorToInt((click_world.x - drag_offset.x) / x) * x; 
+                dest_pos.y = Mathf.FloorToInt((click_world.y - drag_offset.y) / y) * y;
                 dest_pos.z = 10.0f;
             }
 		}

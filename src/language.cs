@@ -13,11 +13,11 @@ public class language : MonoBehaviour
 	void Start () 
 	{
 		
-		object rr = Resources.Load("language_pack");
+		object pack = Resources.Load("language_pack");
 		
-		if(rr!=null)
+		if(pack!=null)
 	    {
-			string str = rr.ToString();
+			string str = pack.ToString();
 			
 			ArrayList new_array 		= (ArrayList) MiniJSON.jsonDecode(str);
 			

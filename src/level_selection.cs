@@ -27,26 +27,26 @@ public class level_selection : MonoBehaviour {
 			
 			int corner = 3;
 			
-			float moa = 0;
-			float dod = 0;
+			float move_angle = 0;
+			float delay = 0;
 			
 			switch(corner)
 			{
 			case 0:
-				dod = (i+j*4)*0.125f/2;
-				moa = ((i+j*4)%4)*1.57f;
+				delay = (i+j*4)*0.125f/2;
+				move_angle = ((i+j*4)%4)*1.57f;
 				break;
 			case 1:
 			case 2:
 			case 3:
-				dod = (i+j*4)*0.125f/2;
-				moa = corner*1.57f;
+				delay = (i+j*4)*0.125f/2;
+				move_angle = corner*1.57f;
 				break;
 			}
 
 			
-			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, moa,lv_pos[i+j*4]);
-			lf.set_in(dod);
+			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, move_angle,lv_pos[i+j*4]);
+			lf.set_in(delay);
 		}
 	}
 	
@@ -61,26 +61,26 @@ public class level_selection : MonoBehaviour {
 			
 			int corner = 3;
 			
-			float moa = 0;
-			float dod = 0;
+			float move_angle = 0;
+			float delay = 0;
 			
 			switch(corner)
 			{
 			case 0:
-				dod = (i+j*4)*0.125f/2;
-				moa = ((i+j*4)%4)*1.57f;
+				delay = (i+j*4)*0.125f/2;
+				move_angle = ((i+j*4)%4)*1.57f;
 				break;
 			case 1:
 			case 2:
 			case 3:
-				dod = (i+j*4)*0.125f/2;
-				moa = corner*1.57f;
+				delay = (i+j*4)*0.125f/2;
+				move_angle = corner*1.57f;
 				break;
 			}
 
 			
-			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, moa,lv_pos[i+j*4]);
-			lf.set_out(dod);
+			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, move_angle,lv_pos[i+j*4]);
+			lf.set_out(delay);
 		}
 	}
 	
@@ -111,26 +111,26 @@ public class level_selection : MonoBehaviour {
 			
 			int corner = 3;
 			
-			float moa = 0;
-			float dod = 0;
+			float move_angle = 0;
+			float delay = 0;
 			
 			switch(corner)
 			{
 			case 0:
-				dod = (i+j*4)*0.125f/2;
-				moa = ((i+j*4)%4)*1.57f;
+				delay = (i+j*4)*0.125f/2;
+				move_angle = ((i+j*4)%4)*1.57f;
 				break;
 			case 1:
 			case 2:
 			case 3:
-				dod = (i+j*4)*0.125f/2;
-				moa = corner*1.57f;
+				delay = (i+j*4)*0.125f/2;
+				move_angle = corner*1.57f;
 				break;
 			}
 
 			
-			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, moa,lv_btn[i+j*4].transform.localPosition);
-			lf.set_in(dod);
+			lf.set(i+j*4,_id%4,_id==0?true:false,i+j*4, move_angle,lv_btn[i+j*4].transform.localPosition);
+			lf.set_in(delay);
 			
 		}
 		

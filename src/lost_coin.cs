@@ -27,10 +27,10 @@ public class lost_coin : MonoBehaviour {
 	void Update () {
 		// 30 animation frames per second; the frame counter walks columns first, then rows.
 		frame += Time.deltaTime * 30f;
-		float num_frame = Mathf.FloorToInt(frame)%4f;
-		float num_colu = Mathf.FloorToInt(frame/4f)%4f;
-		float texc = num_frame * 0.25f;
-		float texr = 1f/4f * num_colu + 1.0f/4f;
+		float num_col = Mathf.FloorToInt(frame)%4f;
+		float num_row = Mathf.FloorToInt(frame/4f)%4f;
+		float texc = num_col * 0.25f;
+		float texr = 1f/4f * num_row + 1.0f/4f;
 		renderer.material.mainTextureScale = new Vector2(1.0f/4f, 1.0f/4f);
 		renderer.material.mainTextureOffset = new Vector2(texc, 1.0f/4f-texr);
 

@@ -65,11 +65,11 @@ public class mail : MonoBehaviour {
 	}
 	
 	void Update () {
-		Vector3 scr_pos = new Vector3(0f, 0f, 0f);
+		Vector3 plane_pos = new Vector3(0f, 0f, 0f);
 		
 		if(_game != null)
 		{
-			scr_pos = _game.get_plane_pos();
+			plane_pos = _game.get_plane_pos();
 		}
 		
 		if(_game == null || (_game.get_game_state() == (int)game_state.RUNNING && !_game.get_paused()))
@@ -97,18 +97,18 @@ public class mail : MonoBehaviour {
 			renderer.material.color = new Color(1f, 1f, 1f, 1f);
 		}
 		
-		scr_pos.z = 0;
+		plane_pos.z = 0;
 		
 		Vector3 pos = transform.localPosition;
 		pos.z = 0;
 		
 		// With the magnet on, a letter within 3 units eases toward the plane and drawn half
 		// transparent.
-		if(!hud && !collected && _gamedata.magnet != 0 && Vector3.Distance(scr_pos, pos) < 3f)
+		if(!hud && !collected && _gamedata.magnet != 0 && Vector3.Distance(plane_pos, pos) < 3f)
 		{
 			renderer.material.color = new Color(1f, 1f, 1f, 0.5f);
-			pos.x = Mathf.SmoothDamp(pos.x, scr_pos.x, ref spd_pos.x, 0.25f, 500);
-			pos.y = Mathf.SmoothDamp(pos.y, scr_pos.y, ref spd_pos.y, 0.25f, 500);
+			pos.x = Mathf.SmoothDamp(pos.x, plane_pos.x, ref spd_pos.x, 0.25f, 500);
+			pos.y = Mathf.SmoothDamp(pos.y, plane_pos.y, ref spd_pos.y, 0.25f, 500);
 			pos.z = transform.localPosition.z;
 			transform.localPosition = pos;
 		}
@@ -116,9 +116,9 @@ public class mail : MonoBehaviour {
 		if(_game != null && !hud && !collected)
 		{
 			// Hit box is the letter's own scale on each axis around its world position.
-			if(Mathf.Abs(scr_pos.x-transform.position.x) < transform.localScale.x)
+			if(Mathf.Abs(plane_pos.x-transform.position.x) < transform.localScale.x)
 			{
-				if(Mathf.Abs(scr_pos.y-transform.position.y) < transform.localScale.y)
+				if(Mathf.Abs(plane_pos.y-transform.position.y) < transform.localScale.y)
 				{
 					if(_game != null)
 					{

@@ -58,11 +58,11 @@ public class mailbox : MonoBehaviour {
 		                                                  0.17f);
 		renderer.material.mainTextureScale = new Vector2(0.1875f, 0.09f);
 		
-		Vector3 scr_pos = new Vector3(0f, 0f, 0f);
+		Vector3 plane_pos = new Vector3(0f, 0f, 0f);
 		
 		if(_game != null)
 		{
-			scr_pos = _game.get_plane_pos();
+			plane_pos = _game.get_plane_pos();
 		}
 		
 		// The box bobs by 0.25 around its start position and sits at z=5.
@@ -80,9 +80,9 @@ public class mailbox : MonoBehaviour {
 		// box's scale each way.
 		if(opened && _gamedata.mails_delivered() != 0)
 		{
-			if(Mathf.Abs(scr_pos.x-transform.position.x) < transform.localScale.x/2f)
+			if(Mathf.Abs(plane_pos.x-transform.position.x) < transform.localScale.x/2f)
 			{
-				if(Mathf.Abs(scr_pos.y-transform.position.y) < transform.localScale.y/2f)
+				if(Mathf.Abs(plane_pos.y-transform.position.y) < transform.localScale.y/2f)
 				{
 					if(_game != null)
 					{

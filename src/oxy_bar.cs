@@ -33,10 +33,10 @@ public class oxy_bar : MonoBehaviour {
 
 	void Start () {
 
-        GameObject GameObjectString = GameObject.Find("game");
-        if (GameObjectString)
+        GameObject game_obj = GameObject.Find("game");
+        if (game_obj)
         {
-            _game = GameObjectString.GetComponent<game>();
+            _game = game_obj.GetComponent<game>();
         }
 		
 		full = transform.FindChild("full");
