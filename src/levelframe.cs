@@ -84,7 +84,7 @@ public int level_id;
 			}
 			
 			stf.locked = _gamedata.get_stage_locked(level_id,at);
-			stf.lv_locked  = _gamedata.get_locked(level_id ) != 0?true:false;
+			stf.lv_locked  = _gamedata.get_locked(level_id ) != 0;
 			stf.stars_mask = _gamedata.get_stars_mask(level_id,at);
 			stf.stage_state = 0;
 			if(at < 3)
@@ -102,7 +102,7 @@ public int level_id;
 			else
 			{
 				stf.alpha = 1f;
-				stf.current =  _gamedata.current_level == level_id && _gamedata.current_stage == at? true:false;
+				stf.current =  _gamedata.current_level == level_id && _gamedata.current_stage == at;
 				tab.renderer.material.color = new Color(1,1,1,1f);
 			}
 			

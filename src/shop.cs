@@ -29,11 +29,11 @@ public class shop : MonoBehaviour {
 	void Update () {
 		// A button is locked once the matching game_data value is nonzero, meaning the item is
 		// already owned.
-		noads.locked = (_gamedata.no_ads != 0)?true:false;
-		magnet.locked = (_gamedata.magnet != 0)?true:false;
-		compass.locked = (_gamedata.compass != 0)?true:false;
-		chest.locked = (_gamedata.chest != 0)?true:false;
-		enemy.locked = (_gamedata.enemy != 0)?true:false;
-		air.locked = (_gamedata.air != 0)?true:false;
+		noads.locked = _gamedata.no_ads != 0;
+		magnet.locked = _gamedata.magnet != 0;
+		compass.locked = _gamedata.compass != 0;
+		chest.locked = _gamedata.chest != 0;
+		enemy.locked = _gamedata.enemy != 0;
+		air.locked = _gamedata.air != 0;
 	}
 }
