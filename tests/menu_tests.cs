@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Xunit;
 
 /// <summary>
-/// Jobs 14-20: buttons, the level strip and grid, results, shop and store, Game Center, language.
+/// Buttons, the level strip and grid, results, shop and store, Game Center, language.
 /// </summary>
 public class menu_tests : world
 {
