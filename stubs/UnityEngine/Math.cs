@@ -77,10 +77,9 @@ namespace UnityEngine
 		/// Euler angles in radians, each in (-pi, pi].
 		public Vector3 ToEuler()
 		{
-			Quaternion q = this;
-			double m12 = 2 * (q.y * q.z - q.w * q.x), m10 = 2 * (q.x * q.y + q.w * q.z), m11 = 1 - 2 * (q.x * q.x + q.z * q.z);
-			double m02 = 2 * (q.x * q.z + q.w * q.y), m22 = 1 - 2 * (q.x * q.x + q.y * q.y);
-			double m20 = 2 * (q.x * q.z - q.w * q.y), m00 = 1 - 2 * (q.y * q.y + q.z * q.z);
+			double m12 = 2 * (y * z - w * x), m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
+			double m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
+			double m20 = 2 * (x * z - w * y), m00 = 1 - 2 * (y * y + z * z);
 			double ax = Math.Asin(Math.Clamp(-m12, -1, 1)), ay, az;
 			if (Math.Abs(m12) < 0.999999) { ay = Math.Atan2(m02, m22); az = Math.Atan2(m10, m11); }
 			else { ay = Math.Atan2(-m20, m00); az = 0; }
