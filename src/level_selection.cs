@@ -129,7 +129,7 @@ public class level_selection : MonoBehaviour {
 			}
 
 			
-			lf.set(i+j*4,_id%4,_id==0,i+j*4, move_angle,lv_btn[i+j*4].transform.localPosition);
+			lf.set(i+j*4,_id%4,_id==0,i+j*4, move_angle,lv_pos[i+j*4]);
 			lf.set_in(delay);
 			
 		}
